@@ -1,0 +1,31 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class ScreenToggle : MonoBehaviour
+{
+    public CalendarPrefab[] calendarPrefabs;
+    public Rect optionsLabelRect;
+    public Rect dateLabelToggleRect;
+    public Rect closeOnClicksRects;
+    public GUISkin skin;
+
+    void OnGUI()
+    {
+        GUI.skin = this.skin;
+        // Show Options GUI
+        bool showDate = calendarPrefabs[0].showDateLabel;
+        bool closeOnExternalClicks = calendarPrefabs[0].closeOnExternalClicks;
+        
+        GUI.Label(optionsLabelRect, "OPTIONS:");        
+        showDate = GUI.Toggle(dateLabelToggleRect, showDate, "SHOW DATE LABEL?");
+        closeOnExternalClicks = GUI.Toggle(closeOnClicksRects, closeOnExternalClicks, "CLOSE ON EXTERNAL CLICKS?");
+        
+        // Copying the toggled values into every prefab keeps them all in step, and since the
+        // attribute runs this in edit mode too, it also writes to them outside play mode.
+        foreach(CalendarPrefab c in calendarPrefabs)
+        {
+            c.showDateLabel = showDate;
+            c.closeOnExternalClicks = closeOnExternalClicks;
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Steps a grid's children one cell at a time through the parent draggable panel.
+/// </summary>
+public class TestScript : MonoBehaviour { public UIGrid grid;
+	
+	private UIDraggablePanel panel;
+	private GameObject selected;
+
+	private List<GameObject> objects = new List<GameObject>();
+
+	void Start()
+	{
+		panel = NGUITools.FindInParents<UIDraggablePanel>(grid.gameObject);
+
+		for (int i = 0 ; i < grid.transform.childCount ; i++)
+		{
+			objects.Add( grid.transform.GetChild(i).gameObject );
+		}
+		
+		if (objects.Count > 0) selected = objects[0];
+	}
+
+	void Select (GameObject itemSelected)
+	{
+		print(itemSelected);
+	}
+	
+	/// <summary>
+	/// Returns 0 while nothing is selected, and -1 if the item is not in the list.
+	/// </summary>
+	private int GetItemIndex(GameObject item)
+	{
+		int index = 0;
+
+		if (selected != null)
+		{
+			index = objects.FindIndex (obj => obj == item );
+		}
+
+		return index;
+	}
+	
+	void Next () 
+	{
+		int index = GetItemIndex(selected);
+		if (index + 1 < objects.Count)
+		{
+			index++;
+			selected = objects[index];
+			Debug.Log("NEXT: "+selected+" = "+index);
+				
+			// The drag amount is set to index times cellWidth, in pixels rather than a 0–1
+			// fraction.
+			float w = index * grid.cellWidth;
+			panel.SetDragAmount(w, 0f, false);
+		}
+	}
+
+	void Prev()
+	{
+		int index = GetItemIndex(selected);
+		if (index - 1 >= 0)
+		{
+			index--;
+			selected = objects[index];
+			Debug.Log("PREV: "+selected+" = "+index);
+			
+			int count = objects.Count;
+			float aux = (float)index/(float)count;
+			
+			aux = index * grid.cellWidth;
+			Debug.Log(aux);
+			panel.SetDragAmount(aux, 0f, false);
+		}
+	}
+}
