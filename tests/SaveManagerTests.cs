@@ -1,0 +1,42 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+public class SaveManagerTests : SceneTest
+{
+    private const string Quotes = @"<?xml version=""1.0"" encoding=""UTF-8""?>
+<plist version=""1.0"">
+<dict>
+<key>1</key><dict><key>Text</key><string>First quote</string><key>Author</key><string>Ann</string><key>Image</key><string>img1</string></dict>
+<key>2</key><dict><key>Text</key><string>Second quote</string><key>Author</key><string>Bob</string><key>Image</key><string>img2</string></dict>
+<key>3</key><dict><key>Text</key><string>Third quote</string><key>Author</key><string>Cy</string><key>Image</key><string>img3</string></dict>
+</dict>
+</plist>";
+
+    private SaveManager Quotes3()
+    {
+        SaveManager manager = Add<SaveManager>("quotes");
+        manager.textAsset = new TextAsset(Quotes);
+        Engine.Frame();
+        return manager;
+    }
+
+    [Fact]
+    public void GetListGivesThatQuotesFields()
+    {
+        Hashtable quote = Quotes3().GetList("2");
+        Assert.Equal("Second quote", quote["Text"]);
+        Assert.Equal("Bob", quote["Author"]);
+    }
+
+    [Fact]
+    public void NextListWithoutRandomGoesInOrderAndWraps()
+    {
+        SaveManager manager = Quotes3();
+        manager.random = false;
+        Assert.Equal("First quote", manager.NextList()["Text"]);
+        Assert.Equal("Second quote", manager.NextList()["Text"]);
+        Assert.Equal("Third quote", manager.NextList()["Text"]);
+        Assert.Equal("First quote", manager.NextList()["Text"]);
+    }
+}
