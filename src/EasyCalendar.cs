@@ -114,6 +114,8 @@ public class EasyCalendar {
 
             // Same value of icon
             iconPos = new Vector2(posX + dateLabelWidth, posY);
+            // The calendar opens just under the date label by default.
+            calendarPosition = new Vector2(posX, posY + dateLabelHeight);
         }
     }
     public Vector2 calendarPosition
@@ -126,7 +128,7 @@ public class EasyCalendar {
         {
             calendarPosX = value.x;
             calendarPosY = value.y;
-
+            UpdateRects();
         }
     }
 
@@ -147,7 +149,7 @@ public class EasyCalendar {
             monthYearPosX = (calendarWidth - monthYearWidth) / 2f;
 
             arrowWidth = cellWidth - 5;
-
+            UpdateRects();
         }
     }
     public float height
@@ -167,7 +169,22 @@ public class EasyCalendar {
             arrowHeight = headerHeight - arrowOffset.y;
             monthYearHeight = arrowHeight;
             monthYearPosY = arrowOffset.y;
+            UpdateRects();
         }
+    }
+
+    /// <summary>
+    /// The rects that Draw reads follow from the positions and sizes. Inside the calendar box the
+    /// header row sits at calendarOffsetY, the weekday row under it and six weeks under that.
+    /// </summary>
+    private void UpdateRects()
+    {
+        dateLabelRect = new Rect(posX, posY, dateLabelWidth, dateLabelHeight);
+        iconRect = new Rect(iconPos.x, iconPos.y, iconWidth, iconHeight);
+        calendarRect = new Rect(calendarPosX, calendarPosY, calendarWidth, calendarHeight);
+        headerRect = new Rect(0, calendarOffsetY, headerWidth, headerHeight);
+        weekdaysRect = new Rect(0, calendarOffsetY + headerHeight, calendarWidth, cellHeight);
+        bodyRect = new Rect(0, calendarOffsetY + headerHeight + cellHeight, calendarWidth, cellHeight * 6);
     }
 
     /// <summary>
@@ -778,13 +795,12 @@ public class EasyCalendar {
             // flipped.
             Vector2 mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
             Vector2 newVector = GUIUtility.GUIToScreenPoint(new Vector2(calendarRect.x, calendarRect.y));
-            // This writes the rect back in screen coordinates. Outside a group the conversion
-            // changes nothing, but inside a group the offset adds up on every frame.
-            calendarRect.x = newVector.x;
-            calendarRect.y = newVector.y;
+            // The click is tested against the calendar's screen rect; calendarRect keeps its own
+            // value, so a calendar inside a group stays where it is.
+            Rect screenRect = new Rect(newVector.x, newVector.y, calendarRect.width, calendarRect.height);
 
             // Close calendar when external clicks are done
-            if (Input.GetKeyDown(KeyCode.Mouse0) && !calendarRect.Contains(mousePos) && !iconRect.Contains(mousePos) && closeOnExternalClicks)
+            if (Input.GetKeyDown(KeyCode.Mouse0) && !screenRect.Contains(mousePos) && !iconRect.Contains(mousePos) && closeOnExternalClicks)
                 showCalendar = false;
         }
     }
