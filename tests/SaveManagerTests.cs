@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -38,5 +39,32 @@ public class SaveManagerTests : SceneTest
         Assert.Equal("Second quote", manager.NextList()["Text"]);
         Assert.Equal("Third quote", manager.NextList()["Text"]);
         Assert.Equal("First quote", manager.NextList()["Text"]);
+    }
+
+    [Fact]
+    public void SearchFindsTheQuoteWithThatImage()
+    {
+        SaveManager manager = Add<SaveManager>("quotes");
+        manager.textAsset = new TextAsset(Quotes);
+        manager.searchOn = true;
+        manager.searchVal = "img2";
+        manager.GetList("1");
+        Assert.Equal("img2", manager.retVal);
+        Assert.Contains("retVal: img2", output.ToString());
+    }
+
+    [Fact]
+    public void GeneratedSampleQuotesKeepTheirOwnTextAndLoadBack()
+    {
+        SaveManager manager = Add<SaveManager>("quotes");
+        Engine.Frame();
+        Engine.Key(KeyCode.G);
+        Engine.Key(KeyCode.L);
+        Assert.Contains("LoadData SaveFile.plist ,len: 5", output.ToString());
+
+        SaveManager reader = Add<SaveManager>("reader");
+        reader.textAsset = new TextAsset(File.ReadAllText(Path.Combine(Application.dataPath, "SaveFile.plist")));
+        Assert.Equal("Some see a hopeless end, while others see an endless hope.", reader.GetList("2")["Text"]);
+        Assert.Equal("Courage is tiny pieces of fear all glued together.", reader.GetList("1")["Text"]);
     }
 }
