@@ -43,7 +43,7 @@ public class TakeScreenshot : MonoBehaviour
     /// </summary>
     void CaptureScreenshots()
     {
-        
+        int customWidth = width, customHeight = height;
         if (iPhone4RetinaTall == true) 
         {
             prefixName = "iPhone4_";
@@ -67,6 +67,8 @@ public class TakeScreenshot : MonoBehaviour
             StartCoroutine(ScreenshotEncode());
         }
 
+        width = customWidth;
+        height = customHeight;
         if (custom == true)
         {
             prefixName = string.Empty;
@@ -119,12 +121,15 @@ public class TakeScreenshot : MonoBehaviour
     {
         // could also be done with Application.CaptureScreenshot
         // but we can't get the path where the file's saved.
+        // The prefix and size are kept as they are now, before the next capture sets others.
+        string prefix = prefixName;
+        int w = width, h = height;
         yield return new WaitForEndOfFrame();
 
         Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         texture.Apply();
-        TextureScale.Bilinear(texture, width, height);
+        TextureScale.Bilinear(texture, w, h);
        
 
    
@@ -133,6 +138,7 @@ public class TakeScreenshot : MonoBehaviour
 
         byte[] bytes = texture.EncodeToPNG();
 
+        prefixName = prefix;
         string path = GetPathName();  
         System.IO.File.WriteAllBytes(path, bytes);
         count++;
