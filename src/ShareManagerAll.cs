@@ -37,6 +37,8 @@ public class ShareManagerAll : MonoBehaviour
 	public TestConnection testConnection;
 	public bool isInternet = false;
 	public int retryInSec = 2;
+	// The address CheckInternet asks; a run here points it at this machine.
+	public string internetCheckUrl = "http://www.google.com";
 	public int attepts = 0;
 	public int atteptsTwitter = 0;
 	
@@ -61,7 +63,7 @@ public class ShareManagerAll : MonoBehaviour
 	/// </summary>
 	IEnumerator CheckInternet()
 	{
-		WWW internet = new WWW( "http://www.google.com");
+		WWW internet = new WWW(internetCheckUrl);
 		yield return internet;
 		
 		if(internet.error != null)
@@ -95,13 +97,14 @@ public class ShareManagerAll : MonoBehaviour
 		FacebookManager.reauthorizationSucceededEvent -= PostImageToFacebook;
 		
 		Debug.Log("Session is valid");
-		// The list is always empty at this point, so the check below always takes the "Permissions
-		// required" branch.
-		List<object> l = new List<object>();
+		// The session's permissions; without the publish ones they are asked for, and this runs
+		// again once they are granted.
+		List<object> l = FacebookAndroid.getSessionPermissions();
 		if( !l.Contains( "publish_actions" ) || !l.Contains( "publish_stream" ) )
 		{
 			Debug.Log("Permissions required");
 			FacebookManager.reauthorizationSucceededEvent += PostImageToFacebook;
+			FacebookAndroid.reauthorizeWithPublishPermissions(new string[] { "publish_actions", "publish_stream" });
 		}
 		else
 		{
