@@ -122,5 +122,5 @@ namespace UnityEngine
     public enum TextureFormat { RGBA32, RGB24 }
     public enum CameraClearFlags { Skybox, SolidColor }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum KeyCode { None, Space, G, K, L, Mouse0 }
+    public enum KeyCode { Space, G, K, L, Mouse0 }
 }
