@@ -89,8 +89,6 @@ public class PListManager
                 return num.ToDouble();
             case NSDate date:
                 return date.Date;
-            case NSData data:
-                return data.Bytes;
             default:
                 return obj == null ? null : obj.ToObject();
         }
@@ -109,8 +107,6 @@ public class PListManager
                 return result;
             case string str:
                 return new NSString(str);
-            case byte[] bytes:
-                return new NSData(bytes);
             case IList list:
                 NSArray array = new NSArray(list.Count);
                 foreach (object item in list)

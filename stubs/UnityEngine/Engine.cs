@@ -38,8 +38,8 @@ namespace UnityEngine
         private static List<Routine> routines = new List<Routine>();
         private static List<Action> later = new List<Action>();
 
-        public static bool playing { get; private set; }
-        public static int frameCount { get; private set; }
+        private static bool playing;
+        private static int frameCount;
 
         /// <summary>What the last OnGUI pass drew.</summary>
         public static List<GuiEntry> gui { get { return GUI.drawn; } }
