@@ -34,15 +34,15 @@ public class CalendarPrefab : MonoBehaviour
         // Load defaut rects
 		calendar = new EasyCalendar(rects.dateLabel.x, rects.dateLabel.y, rects.calendar.width, rects.calendar.height, "Island");
         calendar.scaleButton = 0.8f;
-        // The saved value is the DateTime.ToString text written when a day is clicked, so it is
-        // parsed with the current culture and Parse throws if the culture changed.
+        // The saved value is the DateTime.ToString text written when a day is clicked, in the
+        // invariant culture, so a change of the device's culture does not break the parse.
         string dateSavedString = PlayerPrefs.GetString("DateSaved");
 
         // A stored date restores the selection with the grid closed, and the very first run opens
         // the grid instead.
         if(dateSavedString != null && dateSavedString.Equals(string.Empty) == false)
         {
-            System.DateTime dateSaved = System.DateTime.Parse(dateSavedString);
+            System.DateTime dateSaved = System.DateTime.Parse(dateSavedString, System.Globalization.CultureInfo.InvariantCulture);
 
             calendar.SetDate(dateSaved);
             calendar.Close();

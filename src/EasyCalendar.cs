@@ -703,6 +703,7 @@ public class EasyCalendar {
             }
 
 
+            assetRealWidth2 = this.rightArrowStyle.normal.background;
             if (assetRealWidth2)
             {
 
@@ -711,16 +712,13 @@ public class EasyCalendar {
             }
 
 
-            // rect keeps the y and size of the left arrow, so the right arrow texture only affects
-            // its x position.
-            rect.x = headerRect.width - assetWidth2 - estourar;
+            // The right arrows mirror the left ones, each sized from its own texture.
+            rect = new Rect(headerRect.width - assetWidth2 - estourar, (headerRect.height - assetHeigth2) / 2, assetWidth2, assetHeigth2);
             if (GUI.Button(rect, string.Empty, rightArrowStyle))
             {
                 curDisplay = curDisplay.AddMonths(1);
             }
-            // The double arrows reuse the height of the single arrow and the width of the double
-            // arrow.
-            rect.x = (headerRect.width - assetWidth);
+            rect = new Rect(headerRect.width - assetWidth, (headerRect.height - assetHeigth * 1.2f) / 2, assetWidth, assetHeigth * 1.2f);
             if (GUI.Button(rect, string.Empty, rightDoubleArrowStyle))
             {
                 curDisplay = curDisplay.AddYears(1);
@@ -774,7 +772,7 @@ public class EasyCalendar {
                     selectedMonth = auxDate.Month;
                     selectedYear = auxDate.Year;
                     // This stores the same text that CalendarPrefab.Awake parses on the next run.
-                    PlayerPrefs.SetString("DateSaved", SelectedDate.ToString());
+                    PlayerPrefs.SetString("DateSaved", SelectedDate.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     if (closeOnExternalClicks)
                     {
                         showCalendar = false;

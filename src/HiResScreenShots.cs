@@ -78,6 +78,7 @@ public class HiResScreenShots : MonoBehaviour
 			Object.Destroy( this.tempCamera );
 			// Encode texture into PNG
 			byte[]	bytes = screenShot.EncodeToPNG();
+			Object.Destroy( screenShot );
 
 
 			string newPath = Application.dataPath.Substring(0, Application.dataPath.Length - 5);

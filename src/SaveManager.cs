@@ -69,10 +69,10 @@ public class SaveManager : MonoBehaviour
     {
         if (textAsset != null)
         {
-            xmlFile = textAsset.text;
+            string xml = textAsset.text;
             if (playerData.Count == 0)
             {
-                PListManager.ParsePListString(xmlFile, ref playerData);
+                PListManager.ParsePListString(xml, ref playerData);
                
                 Dispatch(playerData);
             }
@@ -101,8 +101,8 @@ public class SaveManager : MonoBehaviour
         
         if (textAsset != null)
         {
-            xmlFile = textAsset.text;
-            PListManager.ParsePListString(xmlFile, ref playerData);
+            string xml = textAsset.text;
+            PListManager.ParsePListString(xml, ref playerData);
             int max2 = playerData.Count;
             Dispatch(playerData);
             IDictionaryEnumerator en = playerData.GetEnumerator();
@@ -215,7 +215,7 @@ public class SaveManager : MonoBehaviour
         PListManager.SavePlistToFile(xmlFile, playerData);
     }//end SaveData
     /// <summary>
-    /// xmlFile must already be set, by GetPath or GetList.
+    /// xmlFile must already be set, by GetPath, GetList without a textAsset, or the inspector.
     /// </summary>
     public void LoadData()
     {
@@ -256,16 +256,16 @@ public class SaveManager : MonoBehaviour
     }// end Update
 
     /// <summary>
-    /// String values are compared as they are. Other values are dispatched again and turned into a
-    /// string. With searchOn, a matching key and value are kept in retVal and retDict. Returns null
-    /// for string values.
+    /// String values are compared as they are, and so are values Dispatch does not know, as their
+    /// text. Other values are dispatched again and turned into a string. With searchOn, a matching
+    /// key and value are kept in retVal and retDict. Returns null for those first two kinds.
     /// </summary>
     private object GetDictionaryEntry(object o)
     {
         object ret = null;
         DictionaryEntry d = (DictionaryEntry)o;
 
-        object type = Dispatch(d.Value);
+        object type = Dispatch(d.Value) ?? d.Value.ToString();
         string s = string.Empty;
         if (type.GetType() == typeof(string))
         {

@@ -12,6 +12,8 @@ public class ScreenToggle : MonoBehaviour
     void OnGUI()
     {
         GUI.skin = this.skin;
+        // A component just added has no calendars yet, and so nothing to show.
+        if (calendarPrefabs.Length == 0) return;
         // Show Options GUI
         bool showDate = calendarPrefabs[0].showDateLabel;
         bool closeOnExternalClicks = calendarPrefabs[0].closeOnExternalClicks;

@@ -59,7 +59,8 @@ public class ShareManagerAll : MonoBehaviour
 	
 	/// <summary>
 	/// Probes connectivity and sets isInternet; on failure it restarts itself after retryInSec, up
-	/// to three further tries, and a success resets the counter.
+	/// to three further tries, and a success resets the counter. When the last try fails the
+	/// counter passes 3, which tells PostTwitterInternetCheck to give up.
 	/// </summary>
 	IEnumerator CheckInternet()
 	{
@@ -76,6 +77,10 @@ public class ShareManagerAll : MonoBehaviour
 			{
 				yield return new WaitForSeconds(retryInSec);
 				StartCoroutine(CheckInternet());
+				attepts ++;
+			}
+			else
+			{
 				attepts ++;
 			}
 		}
@@ -221,13 +226,20 @@ public class ShareManagerAll : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Polls isInternet every retryInSec with no attempt limit until CheckInternet reports a
-	/// connection.
+	/// Polls isInternet every retryInSec until CheckInternet reports a connection, or shows the
+	/// failure state and resets the counter once CheckInternet has given up.
 	/// </summary>
 	IEnumerator PostTwitterInternetCheck()
 	{
 		if(!isInternet)
 		{
+			if(attepts > 3)
+			{
+				attepts = 0;
+				TwitterFailed();
+				yield break;
+			}
+			
 			print("faild to connect to internet, trying after 2 seconds.") ;
 			yield return new WaitForSeconds(retryInSec);
 			StartCoroutine(PostTwitterInternetCheck());		
@@ -300,6 +312,8 @@ public class ShareManagerAll : MonoBehaviour
 			TwitterManager.loginSucceededEvent -= PostImageToTwitter;
 			if(TwitterAndroid.isLoggedIn())
 			{
+				TwitterManager.requestDidFinishEvent += OnTwitterPostSucceeded;
+				TwitterManager.requestDidFailEvent += OnTwitterPostFailed;
 				TwitterAndroid.postStatusUpdate(msgText);
 			}
 			else
@@ -319,7 +333,7 @@ public class ShareManagerAll : MonoBehaviour
 	/// </summary>
 	void OnTwitterImageReady(byte[] bytes)
 	{
-		msgText = msgLabel.text;
+		MsgTwitter();
 		TwitterAndroid.postStatusUpdate(msgText);
 		Debug.Log("Twitter post submitted");
 		TwitterManager.requestDidFinishEvent += OnTwitterPostSucceeded;
@@ -330,12 +344,14 @@ public class ShareManagerAll : MonoBehaviour
 	void OnTwitterPostSucceeded(object obj)
 	{
 		TwitterManager.requestDidFinishEvent -= OnTwitterPostSucceeded;
+		TwitterManager.requestDidFailEvent -= OnTwitterPostFailed;
 		TwitterSuccess();
 	}
 	
 	void OnTwitterPostFailed(string error)
 	{
 		TwitterManager.requestDidFailEvent -= OnTwitterPostFailed;
+		TwitterManager.requestDidFinishEvent -= OnTwitterPostSucceeded;
 		TwitterFailed();
 	}	
 	#endregion

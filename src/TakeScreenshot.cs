@@ -28,8 +28,8 @@ public class TakeScreenshot : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        // GetKey is true on every frame while K is held, so a capture set starts each frame.
-        if (Input.GetKey(KeyCode.K))
+        // GetKeyDown is true only on the frame K goes down, so holding K captures one set.
+        if (Input.GetKeyDown(KeyCode.K))
         {
             CaptureScreenshots();
             return;
@@ -103,8 +103,8 @@ public class TakeScreenshot : MonoBehaviour
         
     }
     /// <summary>
-    /// Uses screenNom and then increments it. For example, prefix "iPad_", scene "Main" and
-    /// screenNom 3 give "/proj/iPad_Main3.png".
+    /// Uses screenNom and then increments it, passing over numbers whose file already exists. For
+    /// example, prefix "iPad_", scene "Main" and screenNom 3 give "/proj/iPad_Main3.png".
     /// </summary>
     string GetPathName()
     {
@@ -115,7 +115,7 @@ public class TakeScreenshot : MonoBehaviour
         fileName = prefixName + Application.loadedLevelName + nom.ToString();
         fn = fn + fileName + fileExt;
         screenNom++;
-        return fn;
+        return File.Exists(fn) ? GetPathName() : fn;
     }
     IEnumerator ScreenshotEncode()
     {

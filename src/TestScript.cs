@@ -52,9 +52,8 @@ public class TestScript : MonoBehaviour { public UIGrid grid;
 			selected = objects[index];
 			Debug.Log("NEXT: "+selected+" = "+index);
 				
-			// The drag amount is set to index times cellWidth, in pixels rather than a 0–1
-			// fraction.
-			float w = index * grid.cellWidth;
+			// The drag amount is a 0–1 fraction: 0 shows the first cell, 1 the last.
+			float w = (float)index / (objects.Count - 1);
 			panel.SetDragAmount(w, 0f, false);
 		}
 	}
@@ -69,9 +68,8 @@ public class TestScript : MonoBehaviour { public UIGrid grid;
 			Debug.Log("PREV: "+selected+" = "+index);
 			
 			int count = objects.Count;
-			float aux = (float)index/(float)count;
+			float aux = (float)index/(float)(count - 1);
 			
-			aux = index * grid.cellWidth;
 			Debug.Log(aux);
 			panel.SetDragAmount(aux, 0f, false);
 		}

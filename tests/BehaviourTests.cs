@@ -74,9 +74,9 @@ public class BehaviourTests : SceneTest
         go.SendMessage("Next", null, SendMessageOptions.RequireReceiver);
         go.SendMessage("Next", null, SendMessageOptions.RequireReceiver);
         go.SendMessage("Next", null, SendMessageOptions.RequireReceiver);
-        Assert.Equal(200, panel.dragAmountX);
+        Assert.Equal(1, panel.dragAmountX);
         go.SendMessage("Prev", null, SendMessageOptions.RequireReceiver);
-        Assert.Equal(100, panel.dragAmountX);
+        Assert.Equal(0.5f, panel.dragAmountX);
         string[] lines = output.ToString().Split(Environment.NewLine);
         Assert.Equal(new[] { "NEXT: b (UnityEngine.GameObject) = 1", "NEXT: c (UnityEngine.GameObject) = 2", "PREV: b (UnityEngine.GameObject) = 1" },
             new[] { lines[0], lines[1], lines[2] });

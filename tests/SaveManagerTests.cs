@@ -10,7 +10,7 @@ public class SaveManagerTests : SceneTest
 <dict>
 <key>1</key><dict><key>Text</key><string>First quote</string><key>Author</key><string>Ann</string><key>Image</key><string>img1</string></dict>
 <key>2</key><dict><key>Text</key><string>Second quote</string><key>Author</key><string>Bob</string><key>Image</key><string>img2</string></dict>
-<key>3</key><dict><key>Text</key><string>Third quote</string><key>Author</key><string>Cy</string><key>Image</key><string>img3</string></dict>
+<key>3</key><dict><key>Text</key><string>Third quote</string><key>Author</key><string>Cy</string><key>Image</key><string>img3</string><key>Fav</key><true/></dict>
 </dict>
 </plist>";
 
@@ -28,6 +28,7 @@ public class SaveManagerTests : SceneTest
         Hashtable quote = Quotes3().GetList("2");
         Assert.Equal("Second quote", quote["Text"]);
         Assert.Equal("Bob", quote["Author"]);
+        Assert.Equal(true, Quotes3().GetList("3")["Fav"]);
     }
 
     [Fact]

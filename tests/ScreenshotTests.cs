@@ -19,11 +19,13 @@ public class ScreenshotTests : SceneTest
         shots.iPadRetinaTall = true;
         shots.width = 300;
         shots.height = 480;
+        File.WriteAllText(Path.Combine(project, "iPad_Scene0.png"), "an earlier session's shot");
         Engine.Frame();
         Engine.Key(KeyCode.K);
         Engine.Frame();
-        Assert.Equal((768, 1024), PngSize(Path.Combine(project, "iPad_Scene0.png")));
-        Assert.Equal((300, 480), PngSize(Path.Combine(project, "Scene1.png")));
+        Assert.Equal("an earlier session's shot", File.ReadAllText(Path.Combine(project, "iPad_Scene0.png")));
+        Assert.Equal((768, 1024), PngSize(Path.Combine(project, "iPad_Scene1.png")));
+        Assert.Equal((300, 480), PngSize(Path.Combine(project, "Scene2.png")));
     }
 
     [Fact]

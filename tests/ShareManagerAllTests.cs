@@ -94,6 +94,19 @@ public class ShareManagerAllTests : SceneTest, IClassFixture<ShortenerFixture>
         Wait(6);
         Assert.StartsWith(shortener.url, share.url);
         Assert.Contains("Twitter: status \"@NelsonMandela " + Quote + " " + share.url + "\"", output.ToString());
+        Assert.True(share.twitterSuccess.renderer.enabled);
+        Assert.False(share.twitterLoading.renderer.enabled);
+    }
+
+    [Fact]
+    public void NoConnectionAfterFourChecksEndsInTheErrorIcon()
+    {
+        share.internetCheckUrl = "http://127.0.0.1:" + ShortenerFixture.FreePort() + "/";
+        share.PostImageToTwitterExternal();
+        Wait(10);
+        Assert.True(share.twitterError.renderer.enabled);
+        Assert.False(share.twitterLoading.renderer.enabled);
+        Assert.Equal(0, share.attepts);
     }
 
     [Fact]
