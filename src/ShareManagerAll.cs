@@ -77,12 +77,8 @@ public class ShareManagerAll : MonoBehaviour
 			{
 				yield return new WaitForSeconds(retryInSec);
 				StartCoroutine(CheckInternet());
-				attepts ++;
 			}
-			else
-			{
-				attepts ++;
-			}
+			attepts ++;
 		}
 		else
 		{
