@@ -479,7 +479,7 @@ public class EasyCalendar {
         style.padding = new RectOffset(0, 0, 0, 0);
         style.margin = new RectOffset(0, 0, 0, 0);
         style.overflow = new RectOffset(0, 0, 0, 0);
-        style.contentOffset = new Vector2(0, 0);
+        style.contentOffset = Vector2.zero;
         style.clipping = TextClipping.Overflow;
         style.alignment = TextAnchor.MiddleCenter;
         this.SetStyleTextColor(style, Color.white);
@@ -626,8 +626,8 @@ public class EasyCalendar {
         float horizontalPadding = possibleWidth / (7 - 1);
         // Six rows with five gaps. If the rect is shorter than six cells, the padding goes
         // negative and the rows overlap.
-        float veticalPadding = (bodyRect.height - (cellHeight * 6)) / (6 - 1);
-        return new Rect(((cellWidth + horizontalPadding) * j) + (calendarOffsetX), ((cellHeight + veticalPadding) * i), cellWidth, cellHeight);
+        float verticalPadding = (bodyRect.height - (cellHeight * 6)) / (6 - 1);
+        return new Rect(((cellWidth + horizontalPadding) * j) + (calendarOffsetX), ((cellHeight + verticalPadding) * i), cellWidth, cellHeight);
     }
 
     public void Draw()
@@ -661,64 +661,64 @@ public class EasyCalendar {
 
             // The arrow buttons are sized from their texture size times scaleButton, and a missing
             // texture gives a size of 0.
-            Texture2D assetRealWidth = this.leftDoubleArrowStyle.normal.background;
-            float assetWidth = 0;
-            float assetHeigth = 0;
-            if (assetRealWidth)
+            Texture2D doubleArrowTexture = this.leftDoubleArrowStyle.normal.background;
+            float doubleArrowWidth = 0;
+            float doubleArrowHeight = 0;
+            if (doubleArrowTexture)
             {
 
-                assetWidth = assetRealWidth.width * scaleButton;
-                assetHeigth = assetRealWidth.height * scaleButton;
+                doubleArrowWidth = doubleArrowTexture.width * scaleButton;
+                doubleArrowHeight = doubleArrowTexture.height * scaleButton;
             }
 
-            Texture2D assetRealWidth2 = this.leftArrowStyle.normal.background;
-            float assetWidth2 = 0;
-            float assetHeigth2 = 0;
-            if (assetRealWidth2)
+            Texture2D arrowTexture = this.leftArrowStyle.normal.background;
+            float singleArrowWidth = 0;
+            float singleArrowHeight = 0;
+            if (arrowTexture)
             {
 
-                assetWidth2 = assetRealWidth2.width * scaleButton;
-                assetHeigth2 = assetRealWidth2.height * scaleButton;
+                singleArrowWidth = arrowTexture.width * scaleButton;
+                singleArrowHeight = arrowTexture.height * scaleButton;
             }
             // The inset of the single arrows from the header edges is larger on retina.
-            float estourar = 0;
+            float arrowInset = 0;
             if(iPad.Instance().isiRetina) 
             {
-                estourar = 100;
+                arrowInset = 100;
             }
             else 
             {
-                estourar = 50;
+                arrowInset = 50;
             }
 
-            Rect rect = new Rect(0, (headerRect.height - assetHeigth * 1.2f) / 2, assetWidth, assetHeigth * 1.2f);
+            Rect rect = new Rect(0, (headerRect.height - doubleArrowHeight * 1.2f) / 2, doubleArrowWidth, doubleArrowHeight * 1.2f);
             if (GUI.Button(rect, string.Empty, leftDoubleArrowStyle))
             {
                 curDisplay = curDisplay.AddYears(-1);
             }
-            rect = new Rect(estourar, (headerRect.height - assetHeigth2) / 2, assetWidth2, assetHeigth2);
+            rect = new Rect(arrowInset, (headerRect.height - singleArrowHeight) / 2, singleArrowWidth, singleArrowHeight);
             if (GUI.Button(rect, string.Empty, leftArrowStyle))
             {
                 curDisplay = curDisplay.AddMonths(-1);
             }
 
 
-            assetRealWidth2 = this.rightArrowStyle.normal.background;
-            if (assetRealWidth2)
+            arrowTexture = this.rightArrowStyle.normal.background;
+            if (arrowTexture)
             {
 
-                assetWidth2 = assetRealWidth2.width * scaleButton;
-                assetHeigth2 = assetRealWidth2.height * scaleButton;
+                singleArrowWidth = arrowTexture.width * scaleButton;
+                singleArrowHeight = arrowTexture.height * scaleButton;
             }
 
 
             // The right arrows mirror the left ones, each sized from its own texture.
-            rect = new Rect(headerRect.width - assetWidth2 - estourar, (headerRect.height - assetHeigth2) / 2, assetWidth2, assetHeigth2);
+            rect = new Rect(headerRect.width - singleArrowWidth - arrowInset, (headerRect.height - singleArrowHeight) / 2, singleArrowWidth, singleArrowHeight);
             if (GUI.Button(rect, string.Empty, rightArrowStyle))
             {
                 curDisplay = curDisplay.AddMonths(1);
             }
-            rect = new Rect(headerRect.width - assetWidth, (headerRect.height - assetHeigth * 1.2f) / 2, assetWidth, assetHeigth * 1.2f);
+            rect = new Rect(headerRect.width - doubleArrowWidth, (headerRect.height - doubleArrowHeight * 1.2f) / 2, doubleArrowWidth, doubleArrowHeight * 1.2f);
             if (GUI.Button(rect, string.Empty, rightDoubleArrowStyle))
             {
                 curDisplay = curDisplay.AddYears(1);
@@ -792,10 +792,10 @@ public class EasyCalendar {
             // Input has y going up from the bottom while GUI has y going down, so the y value is
             // flipped.
             Vector2 mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-            Vector2 newVector = GUIUtility.GUIToScreenPoint(new Vector2(calendarRect.x, calendarRect.y));
+            Vector2 calendarScreenPos = GUIUtility.GUIToScreenPoint(new Vector2(calendarRect.x, calendarRect.y));
             // The click is tested against the calendar's screen rect; calendarRect keeps its own
             // value, so a calendar inside a group stays where it is.
-            Rect screenRect = new Rect(newVector.x, newVector.y, calendarRect.width, calendarRect.height);
+            Rect screenRect = new Rect(calendarScreenPos.x, calendarScreenPos.y, calendarRect.width, calendarRect.height);
 
             // Close calendar when external clicks are done
             if (Input.GetKeyDown(KeyCode.Mouse0) && !screenRect.Contains(mousePos) && !iconRect.Contains(mousePos) && closeOnExternalClicks)
