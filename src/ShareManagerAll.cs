@@ -37,7 +37,7 @@ public class ShareManagerAll : MonoBehaviour
 	public TestConnection testConnection;
 	public bool isInternet = false;
 	public int retryInSec = 2;
-	// The address CheckInternet asks; a run here points it at this machine.
+	// The address CheckInternet asks.
 	public string internetCheckUrl = "http://www.google.com";
 	public int attepts = 0;
 	public int atteptsTwitter = 0;
@@ -170,7 +170,6 @@ public class ShareManagerAll : MonoBehaviour
 	{
 		msgText = msgLabel.text;
 		msgText = msgText+" "+url;
-		msgText = msgText;
 		return msgText;
 	}
 	
@@ -180,7 +179,7 @@ public class ShareManagerAll : MonoBehaviour
 	/// <summary>
 	/// Trims the label so that sign, message, url and the three added characters fit in 140.
 	/// Example: url 14 and sign 14 give len 31, so a 200-character quote is cut to 109. If len
-	/// exceeds 140, aux is negative and Substring throws.
+	/// exceeds 140, keptLength is negative and Substring throws.
 	/// </summary>
 	public string MsgTwitter()
 	{
@@ -191,18 +190,18 @@ public class ShareManagerAll : MonoBehaviour
 		Debug.Log("Msg: "+msgText+", len: "+msglen);
 		
 		int len = url.Length + twitSign.Length +3;
-		int aux = msglen - len;
+		int keptLength;
 		
-		if((msglen + len) > 140) //check too loong msg
+		if((msglen + len) > 140) //check too long msg
 		{
-			aux = 140 - len;
+			keptLength = 140 - len;
 		}
 		else
 		{
-			aux = msglen;
+			keptLength = msglen;
 		}
 		
-		msgText = msgText.Substring(0,aux);
+		msgText = msgText.Substring(0,keptLength);
 		
 		msgText = twitSign+" "+msgText+" "+url;
 		
