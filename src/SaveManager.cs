@@ -21,7 +21,6 @@ public class SaveManager : MonoBehaviour
     public bool save = false;
     public bool readOnly = true;
     public bool generate = false;
-    // new vars
     [System.Serializable]
     public class PerElements
     {
@@ -103,19 +102,11 @@ public class SaveManager : MonoBehaviour
         {
             string xml = textAsset.text;
             PListManager.ParsePListString(xml, ref playerData);
-            int max2 = playerData.Count;
             Dispatch(playerData);
             IDictionaryEnumerator en = playerData.GetEnumerator();
             while (en.MoveNext())
             {
                 Hashtable val = (Hashtable)en.Entry.Value;
-                
-                int max = 0;
-                foreach (DictionaryEntry o in val)
-                {
-                    max ++;
-                   
-                }
 
             }
 
@@ -221,9 +212,7 @@ public class SaveManager : MonoBehaviour
     {
         // data must be serialized in order for this to work.
         PListManager.ParsePListFile(xmlFile, ref playerData);
-        int max1 = playerData.Count;
-        print("LoadData " + fName + " ,len: " + max1);
-        int i = 0;
+        print("LoadData " + fName + " ,len: " + playerData.Count);
         loadedElements.dict = new Dictionary<string, object>();
        
         Dictionary<string, object> di = new Dictionary<string, object>();
@@ -265,22 +254,22 @@ public class SaveManager : MonoBehaviour
         object ret = null;
         DictionaryEntry d = (DictionaryEntry)o;
 
-        object type = Dispatch(d.Value) ?? d.Value.ToString();
+        object dispatched = Dispatch(d.Value) ?? d.Value.ToString();
         string s = string.Empty;
-        if (type.GetType() == typeof(string))
+        if (dispatched.GetType() == typeof(string))
         {
-            s = type.ToString();
+            s = dispatched.ToString();
         }
         else
         {
-            ret = Dispatch(type);
+            ret = Dispatch(dispatched);
             s = ret.ToString();
         }
 
 
         if (searchOn)
         {
-            if (d.Key.ToString().Equals(searchKey) && s.ToString().Equals(searchVal))
+            if (d.Key.ToString().Equals(searchKey) && s.Equals(searchVal))
             {
                 retVal = s;
                 retDict = d;

@@ -91,7 +91,7 @@ public class XmlGenerator : MonoBehaviour
     {
         // Each nonblank line is one entry and fields are split on the first character of csvDelim.
         // For example, "Twain|Some text|img1" gives author Twain, text "Some text" and image img1.
-        string[] strArr = inputString.Split("\n"[0]);
+        string[] strArr = inputString.Split('\n');
         outputBody = textBody.text;
         print("Len: " + strArr.Length);
         for (int i = 0; i < strArr.Length; i++)
