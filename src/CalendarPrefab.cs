@@ -31,7 +31,7 @@ public class CalendarPrefab : MonoBehaviour
 
     public void Awake()
     {
-        // Load defaut rects
+        // Load default rects
 		calendar = new EasyCalendar(rects.dateLabel.x, rects.dateLabel.y, rects.calendar.width, rects.calendar.height, "Island");
         calendar.scaleButton = 0.8f;
         // The saved value is the DateTime.ToString text written when a day is clicked, in the
@@ -130,10 +130,9 @@ public class CalendarPrefab : MonoBehaviour
 
     private static SkinTextures LoadSkinData(Skin s)
     {
-        int sindex = (int)s;
-        string skinFolderName = CalendarPrefab.skinsFolderNames[sindex];
+        string skinFolderName = CalendarPrefab.skinsFolderNames[(int)s];
         string path = "Skins/" + skinFolderName + "/SkinData";
-        Object o = Resources.Load(path) as Object;
+        Object o = Resources.Load(path);
         // Throws a NullReferenceException if the asset is missing or is not a SkinHolder.
         return (o as SkinHolder).skinData;
     }

@@ -139,8 +139,8 @@ public class TakeScreenshot : MonoBehaviour
         byte[] bytes = texture.EncodeToPNG();
 
         prefixName = prefix;
-        string path = GetPathName();  
-        System.IO.File.WriteAllBytes(path, bytes);
+        string filePath = GetPathName();  
+        System.IO.File.WriteAllBytes(filePath, bytes);
         count++;
         // Frees the texture; each capture allocates a new one.
         DestroyObject(texture);  

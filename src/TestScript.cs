@@ -53,8 +53,8 @@ public class TestScript : MonoBehaviour { public UIGrid grid;
 			Debug.Log("NEXT: "+selected+" = "+index);
 				
 			// The drag amount is a 0–1 fraction: 0 shows the first cell, 1 the last.
-			float w = (float)index / (objects.Count - 1);
-			panel.SetDragAmount(w, 0f, false);
+			float dragAmount = (float)index / (objects.Count - 1);
+			panel.SetDragAmount(dragAmount, 0f, false);
 		}
 	}
 
@@ -68,10 +68,10 @@ public class TestScript : MonoBehaviour { public UIGrid grid;
 			Debug.Log("PREV: "+selected+" = "+index);
 			
 			int count = objects.Count;
-			float aux = (float)index/(float)(count - 1);
+			float dragAmount = (float)index/(count - 1);
 			
-			Debug.Log(aux);
-			panel.SetDragAmount(aux, 0f, false);
+			Debug.Log(dragAmount);
+			panel.SetDragAmount(dragAmount, 0f, false);
 		}
 	}
 }
