@@ -143,12 +143,10 @@ public class EasyCalendar {
             calendarWidth = value;
             // With a width of 190 and an offset of 5, each cell is 180/7 = 25.71 wide.
             cellWidth = ((calendarWidth - (calendarOffsetX * 2)) / 7f);
-            // This still uses the old arrowWidth, which is only recomputed below, so the result
-            // depends on the previous value.
-            monthYearWidth = (headerWidth) - (arrowWidth * 2) - (arrowOffset.x * 3);
+            arrowWidth = cellWidth - 5;
+            monthYearWidth = (calendarWidth) - (arrowWidth * 2) - (arrowOffset.x * 3);
             monthYearPosX = (calendarWidth - monthYearWidth) / 2f;
 
-            arrowWidth = cellWidth - 5;
             UpdateRects();
         }
     }
@@ -749,17 +747,18 @@ public class EasyCalendar {
                 int auxCol = ColByDay(auxDate.DayOfWeek);
                 GUIStyle buttonStyle;
                 DateTime now = DateTime.Now;
-                // Today's day uses its own button style
-                if (auxDate.Day == now.Day && auxDate.Month == now.Month && auxDate.Year == now.Year)
+                // The selected day is highlighted even when it is today; today otherwise uses its
+                // own button style.
+                if (selectedDay == auxDate.Day && selectedMonth == auxDate.Month && selectedYear == auxDate.Year)
+                {
+                    buttonStyle = dayButtonSelectedStyle;
+                }
+                else if (auxDate.Day == now.Day && auxDate.Month == now.Month && auxDate.Year == now.Year)
                 {
                     buttonStyle = todayButtonStyle;
                     // This changes the shared today style itself, so the change stays for later
                     // frames.
                     buttonStyle.fontSize = dayButtonSelectedStyle.fontSize;
-                }
-                else if (selectedDay == auxDate.Day && selectedMonth == auxDate.Month && selectedYear == auxDate.Year)
-                {
-                    buttonStyle = dayButtonSelectedStyle;
                 }
                 else
                 {
