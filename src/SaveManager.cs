@@ -350,8 +350,7 @@ public class SaveManager : MonoBehaviour
         else if (val.GetType() == typeof(System.DateTime))
         {
             print("DateTime: " + val.ToString());
-            DateTime d = (DateTime)val;
-            return d;
+            return val;
         }
         else
             print("Unknown Type: " + val.GetType().ToString());

@@ -111,8 +111,7 @@ public class TakeScreenshot : MonoBehaviour
         fn = path;
        
         fn = fn.Substring(0, fn.Length - 6);
-        int nom = screenNom;
-        fileName = prefixName + Application.loadedLevelName + nom.ToString();
+        fileName = prefixName + Application.loadedLevelName + screenNom.ToString();
         fn = fn + fileName + fileExt;
         screenNom++;
         return File.Exists(fn) ? GetPathName() : fn;

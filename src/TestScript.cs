@@ -67,8 +67,7 @@ public class TestScript : MonoBehaviour { public UIGrid grid;
 			selected = objects[index];
 			Debug.Log("PREV: "+selected+" = "+index);
 			
-			int count = objects.Count;
-			float dragAmount = (float)index/(count - 1);
+			float dragAmount = (float)index/(objects.Count - 1);
 			
 			Debug.Log(dragAmount);
 			panel.SetDragAmount(dragAmount, 0f, false);
