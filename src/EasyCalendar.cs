@@ -144,7 +144,7 @@ public class EasyCalendar {
             // With a width of 190 and an offset of 5, each cell is 180/7 = 25.71 wide.
             cellWidth = ((calendarWidth - (calendarOffsetX * 2)) / 7f);
             arrowWidth = cellWidth - 5;
-            monthYearWidth = (calendarWidth) - (arrowWidth * 2) - (arrowOffset.x * 3);
+            headerWidth = calendarWidth;
             monthYearPosX = (calendarWidth - monthYearWidth) / 2f;
 
             UpdateRects();
